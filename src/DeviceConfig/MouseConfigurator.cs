@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using DriverLibrary;
 using Utils;
-using Utils.Enums;
+using static Utils.Enums;
+using ewkcaS06lUDAifWsqp;
 
 namespace DeviceConfig
 {
@@ -17,6 +18,11 @@ namespace DeviceConfig
         public static byte DefaultSubState = 0;
         public static ushort PayloadLength = 0;
         public static byte DefaultMode = 1;
+
+        static void Main(string[] args)
+        {
+            RunDeviceTest(args);
+        }
 
         static void RunDeviceTest(object args)
         {
@@ -566,7 +572,7 @@ namespace DeviceConfig
                 return button.ToString().Replace(LookupString(6220), LookupString(6236));
             }
 
-            if (function == FunctionID.None)
+            if (function == FunctionID.OFF)
             {
                 return LookupString(6254);
             }

@@ -227,5 +227,10 @@ namespace DriverLibrary
         {
             return LibVer;
         }
+
+        bool WaitToSucess()
+        {
+            return IsSend == false;
+        }
     }
 }

@@ -26,6 +26,8 @@ namespace DriverLibrary
         private bool m_GetNTFReport_threadAbort;
         private HidStream hidStream;
         public ErrorCode errorCode;
+        private bool ShutdownEventRaised;
+        private bool IsSend;
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void appendLog(string log)
@@ -55,6 +57,17 @@ namespace DriverLibrary
             nDelaymsBetweenSetGetMin = 30;
             errorCode = ErrorCode.None;
             RegisterHotPlugEvent();
+        }
+
+        /// <summary>
+        /// Passes every hot-plug notification of the shared monitor on to scbLogFn, then starts
+        /// the monitor.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void RegisterHotPlugEvent()
+        {
+            deviceMonitor.scbDeviceNotifyFn += (parentUSB, eventType, hidDeviceList) => appendLog(eventType + " " + parentUSB);
+            deviceMonitor.StartMonitor();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Security.Policy;
 using System.Text.RegularExpressions;
 using HidSharp;
@@ -123,9 +124,7 @@ namespace DriverLibrary
         public string GetComId(string hidPath)
         {
             Match match = Regex.Match(hidPath, "\\{.*?\\}");
-            // The pattern has no capture groups, so group 2 never succeeds and this returns an
-            // empty string whenever a brace pair is found.
-            return !match.Success ? null : match.Groups[2].Value;
+            return !match.Success ? null : match.Value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -176,9 +175,8 @@ namespace DriverLibrary
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool TryGetDeviceUsbRoot(out uint devInst, ref string rootUsb, HidDevice dev)
         {
-            // Relies on the device being the Windows HidSharp implementation; the cast throws on
-            // other platforms.
-            string devInstid = ((WinHidDevice)dev)._id;
+            // Reads the Windows instance ID that the device keeps in its private _id field.
+            string devInstid = (string)dev.GetType().GetField("_id", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dev);
             uint parentDevInst;
             if (NativeMethods.CM_Locate_DevNode(out devInst, devInstid, 0U) != 0U)
             {

@@ -7,7 +7,7 @@ namespace Utils
     /// navigation and keypad keys at its end. No two default labels are equal, so a label stands
     /// for exactly one key.
     /// </summary>
-    public class ConvertKeyValueString
+    public partial class ConvertKeyValueString
     {
         public ConvertKeyValueString()
         {
@@ -126,117 +126,5 @@ namespace Utils
             // keypad labels use the same "Pad" prefix.
             _PadDelete = "PadDel";
         }
-
-        /// <summary>
-        /// The fields are public and not readonly, so the constructor only sets defaults and any
-        /// caller can overwrite them, including with null.
-        /// </summary>
-        public String Escape;
-        public String F1;
-        public String F2;
-        public String F3;
-        public String F4;
-        public String F5;
-        public String F6;
-        public String F7;
-        public String F8;
-        public String F9;
-        public String F10;
-        public String F11;
-        public String F12;
-        public String _Print;
-        public String _Scroll;
-        public String _Pause;
-
-        public String _BoLangHao;
-        public String Digit1;
-        public String Digit2;
-        public String Digit3;
-        public String Digit4;
-        public String Digit5;
-        public String Digit6;
-        public String Digit7;
-        public String Digit8;
-        public String Digit9;
-        public String Digit0;
-        public String _JianHao;
-        public String _DengHao;
-        public String _Backspace;
-        public String _Insert;
-        public String _Home;
-        public String _Pageup;
-        public String NumLock;
-        public String _PadLXieGang;
-        public String _PadChengHao;
-        public String _PadJianHao;
-        public String Tab;
-        public String KeyQ;
-        public String KeyW;
-        public String KeyE;
-        public String KeyR;
-        public String KeyT;
-        public String KeyY;
-        public String KeyU;
-        public String KeyI;
-        public String KeyO;
-        public String KeyP;
-        public String LeftBracket;
-        public String RightBracket;
-        public String _RXieGang;
-        public String _Delete;
-        public String End;
-        public String _Pagedown;
-        public String Pad7;
-        public String Pad8;
-        public String Pad9;
-        public String PadPlus;
-        public String _Caps;
-        public String KeyA;
-        public String KeyS;
-        public String KeyD;
-        public String KeyF;
-        public String KeyG;
-        public String KeyH;
-        public String KeyJ;
-        public String KeyK;
-        public String KeyL;
-        public String Semicolon;
-        public String Quote;
-        public String _Enter;
-        public String Pad4;
-        public String Pad5;
-        public String Pad6;
-        public String _LShift;
-        public String KeyZ;
-        public String KeyX;
-        public String KeyC;
-        public String KeyV;
-        public String KeyB;
-        public String KeyN;
-        public String KeyM;
-        public String Comma;
-        public String _DianHao;
-        public String _LXieGang;
-        public String _RShift;
-        public String ArrowUp;
-        public String Pad1;
-        public String Pad2;
-        public String Pad3;
-        public String _PadEnter;
-        public String LeftCtrl;
-        public String _LWin;
-        public String LeftAlt;
-        public String _Space;
-        public String RightAlt;
-        public String FnKey;
-        public String _Apps;
-        public String RightCtrl;
-        public String _Left;
-        public String _Down;
-        public String _Right;
-        public String Pad0;
-        public String _PadDelete;
-
-
     }
 }

@@ -1,6 +1,6 @@
 namespace Utils
 {
-    public class ConvertKeyValueString
+    public partial class ConvertKeyValueString
     {
         /// <summary>
         /// These numbers are the codes the keyboard device expects. The hex strings below are built
@@ -272,5 +272,34 @@ namespace Utils
 
         public string Pad0 = bPad0.ToString("X2");
         public string _PadDelete = bPadDelete.ToString("X2");
+
+        internal static string LookupString(int id)
+        {
+            return (string)ewkcaS06lUDAifWsqp.BoxingHelper.soLo7sxg1m(id);
+        }
+
+        /// <summary>
+        /// The 32-bit FNV-1a hash over the string's UTF-16 chars, the one C# string switches use,
+        /// so the case constants in ConvertiniStr2DisplayStr and ConvertDisplayStr2UsageID stay
+        /// in step with it. A null string gives 0.
+        /// </summary>
+        internal static uint GetStringHash(string s)
+        {
+            uint hash = 0;
+            if (s != null)
+            {
+                hash = 2166136261U;
+                for (int i = 0; i < s.Length; i++)
+                {
+                    hash = (s[i] ^ hash) * 16777619U;
+                }
+            }
+            return hash;
+        }
+
+        internal static bool StringEquals(string left, string right)
+        {
+            return string.Equals(left, right, System.StringComparison.Ordinal);
+        }
     }
 }

@@ -44,6 +44,8 @@ namespace Utils
                 // 简化成员名称显示
                 string signature = name.Substring(name.IndexOf(':') + 1);
                 string methodName = signature.Split('(')[0];
+                // The segment before the method name is the short name of its declaring type.
+                string declaringType = methodName.Split('.').Reverse().Skip(1).FirstOrDefault() ?? "";
                 // Keeps only the last dotted segment, e.g. "Utils.DocHelper.Print(System.Int32)"
                 // gives "Print".
                 methodName = methodName.Split('.').Last();
@@ -60,6 +62,9 @@ namespace Utils
                 
                 var summaryNode = member.SelectSingleNode("summary");
                 string summary = summaryNode?.InnerText.Trim() ?? "";
+                // A row is one line, so the summary's line breaks fold into spaces and its pipes are
+                // escaped.
+                summary = string.Join(" ", summary.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).Replace("|", "\\|");
                 
                 var returnNode = member.SelectSingleNode("returns");
                 string returns = returnNode?.InnerText.Trim() ?? "";
@@ -88,7 +93,7 @@ namespace Utils
                     parameters = parameters.TrimEnd(',', ' ');
                 }
 
-                md.AppendLine($"| `{methodName}` | {summary} | {parameters} | {returns} |");
+                md.AppendLine($"| {declaringType} | `{methodName}` | {parameters} | {returns} | {summary} |");
             }
 
             // The relative path puts api.md in the current working directory, not beside the

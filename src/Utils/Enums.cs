@@ -111,6 +111,7 @@ namespace Utils
 
 		public enum Modifier
 		{
+			None = 0,
 			/// <summary>
 			/// Each modifier is one bit, so modifiers combine with bitwise OR. For example, L_Ctrl
 			/// | L_Shift gives 3.

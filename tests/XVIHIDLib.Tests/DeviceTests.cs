@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using SimulatedMouse;
 using Xunit;
 
@@ -15,9 +16,14 @@ namespace DriverLibrary.Tests
             List<string> received = new List<string>();
             lib.scbNTFFn += ntf => { lock (received) received.Add(ntf); };
 
-            Simulator.Secondary.SendInputReport(new byte[] { 0x04, 0x1F, 0x00, 0xAB, 0, 0, 0, 0, 0x0C });
-
-            Assert.True(Setup.WaitFor(() => { lock (received) return received.Count > 0; }));
+            // The reader thread opens its stream after OpenDevice returns, so the report is sent
+            // again until it is heard.
+            Assert.True(Setup.WaitFor(() =>
+            {
+                Simulator.Secondary.SendInputReport(new byte[] { 0x04, 0x1F, 0x00, 0xAB, 0, 0, 0, 0, 0x0C });
+                Thread.Sleep(50);
+                lock (received) return received.Count > 0;
+            }));
             Assert.Equal("04 1F 00 AB 00 00 00 00 0C", received[0]);
         }
 

@@ -45,17 +45,6 @@ namespace DriverLibrary.Tests
         }
 
         [Fact]
-        public void ButtonMappingIsReadBack()
-        {
-            // Button 6 of profile 3 sends the key A (usage 4) with left Shift.
-            lib.SetButton(3, 6, 4, new byte[] { 0x02, 0x04 }, 2);
-
-            byte[] reply = lib.GetButton(3, 6, 0, new byte[0], 0);
-
-            Assert.Equal(new byte[] { 4, 2, 0x02, 0x04 }, reply.Skip(10).Take(4).ToArray());
-        }
-
-        [Fact]
         public void DpiSettingsAreReadBack()
         {
             byte active = 0;

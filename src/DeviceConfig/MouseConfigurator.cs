@@ -92,8 +92,8 @@ namespace DeviceConfig
                 Console.WriteLine(LookupString(3294));
                 string firmwareVersion = hidLib.GetFWVer();
                 Console.WriteLine(LookupString(3484) + firmwareVersion);
-                hidLib.GetDongleFWVer();
-                Console.WriteLine(LookupString(3514) + firmwareVersion);
+                string dongleFirmwareVersion = hidLib.GetDongleFWVer();
+                Console.WriteLine(LookupString(3514) + dongleFirmwareVersion);
 
                 byte batteryLevel = 0;
                 byte batteryState = 0;

@@ -61,8 +61,8 @@ namespace DriverLibrary
                 && (GetMacroBuff[10] == data[3]) && (GetMacroBuff[11] == data[4])
                 && (GetMacroBuff[12] == data[5]);
 
-            // Retries up to 20 full resends; when all fail, the loop ends without any error and
-            // the last response is copied into data anyway.
+            // Retries up to 20 full resends; when all fail, errorCode is set and data is left as it
+            // was.
             while (!bMatch && ErrorCount < 20)
             {
                 // A status byte below 161 is treated as still in progress, so up to 10 more reads
@@ -108,6 +108,12 @@ namespace DriverLibrary
                 {
                     ErrorCount++;
                 }
+            }
+
+            if (!bMatch)
+            {
+                errorCode = ErrorCode.UnknownError;
+                return;
             }
 
             // The response payload starts at byte 14 and fills data from index 7 on; data must be

@@ -177,8 +177,7 @@ namespace DriverLibrary
                             break;
                         }
                     }
-                    // This check compares the status byte only, without the echoed byte.
-                    if (cmdget[1] == 0xa1)
+                    if (cmdget[1] == 0xa1 && cmdget[6] == cmdset[6])
                     {
                         return;
                     }

@@ -86,9 +86,6 @@ namespace DriverLibrary
             HidStream hidStream = null;
             IAsyncResult asyncResult = null;
 
-            isClosing = false;
-            m_GetNTFReport_threadAbort = false;
-
             // The reader opens its own stream on the secondary device. If that fails, the flag is
             // raised at once so CloseDevice does not wait for a reader that never ran.
             if (!secondaryDevice.TryOpen(out hidStream))
@@ -155,6 +152,8 @@ namespace DriverLibrary
                 }
             }
 
+            // Closing the reader's stream also ends a read still pending on it.
+            hidStream.Close();
             m_GetNTFReport_threadAbort = true;
         }
 
@@ -177,8 +176,13 @@ namespace DriverLibrary
             // An empty hub name opens nothing. It sets DeviceNotFound and returns false.
             if (parentUSB != "")
             {
-                // This lookup is keyed by the exact hub name string given by the caller.
-                usbTreeList.TryGetValue(parentUSB, out devTreeByUsb);
+                // This lookup is keyed by the exact hub name string given by the caller. A hub that
+                // is not listed sets DeviceNotFound too.
+                if (!usbTreeList.TryGetValue(parentUSB, out devTreeByUsb))
+                {
+                    errorCode = ErrorCode.DeviceNotFound;
+                    return rtn;
+                }
                 usbDeviceList = new List<HidDevice>();
                 enumDevList = DeviceList.Local.GetHidDevices().ToArray();
 
@@ -237,10 +241,16 @@ namespace DriverLibrary
                     return rtn;
                 }
 
-                // The notification thread starts only when the secondary device opens here. The
+                // The notification thread starts only when the secondary device opens here; this
+                // stream only tries the open and is closed again, as the reader opens its own. The
                 // method still returns true once both devices have been found.
                 if (secondaryDevice.TryOpen(out hidStream))
                 {
+                    hidStream.Close();
+                    // Cleared before the reader starts, so a CloseDevice that comes first still
+                    // stops it.
+                    isClosing = false;
+                    m_GetNTFReport_threadAbort = false;
                     Thread t = new Thread(new ThreadStart(ReadHidData));
                     t.Start();
                 }

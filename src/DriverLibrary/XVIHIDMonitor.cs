@@ -71,9 +71,10 @@ namespace DriverLibrary
                 localDeviceMap = GetLocalDeviceList();
                 string parentUSB = GetParentUSB2(tmpDevice);
                 // An empty parent means the walk up the device tree failed; such devices are
-                // skipped.
-                if (!parentUSB.Equals("") && ParentUsbIsAllow(parentUSB))
-                    this.notifyDev(parentUSB, "Changed", localDeviceMap[parentUSB].ToArray());
+                // skipped, and so are those of a parent that groups no listed vendor's device.
+                List<string> paths;
+                if (!parentUSB.Equals("") && ParentUsbIsAllow(parentUSB) && localDeviceMap.TryGetValue(parentUSB, out paths))
+                    this.notifyDev(parentUSB, "Changed", paths.ToArray());
             }
             foreach (string key2 in deviceList.Keys.Except(lastDevice.Keys))
             {

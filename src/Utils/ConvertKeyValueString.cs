@@ -260,10 +260,9 @@ namespace Utils
         /// </summary>
         public string FnKey = "00";
         /// <summary>
-        /// Apps is a literal string, like Left Win. It holds the same text as _RShift, because 229
-        /// in hex is "E5", so a search by string alone cannot tell the two apart.
+        /// Apps is a literal string, like Left Win: the Application key's code 101 in hex.
         /// </summary>
-        public string _Apps = "E5";
+        public string _Apps = "65";
         public string RightCtrl = bRCtrl.ToString("X2");
 
         public string _Left = bLeft.ToString("X2");

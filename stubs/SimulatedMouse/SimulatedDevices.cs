@@ -159,6 +159,12 @@ namespace SimulatedMouse
 
         public MouseFirmware Firmware { get; private set; }
 
+        /// <summary>How many streams on this collection are open, as handles on a real device.</summary>
+        public int OpenStreams
+        {
+            get { lock (streams) return streams.Count; }
+        }
+
         public override string DevicePath
         {
             get { return devicePath; }

@@ -25,6 +25,10 @@ namespace DriverLibrary.Tests
                 lock (received) return received.Count > 0;
             }));
             Assert.Equal("04 1F 00 AB 00 00 00 00 0C", received[0]);
+
+            // Closing releases every stream the open took on the collection.
+            lib.CloseDevice();
+            Assert.Equal(0, Simulator.Secondary.OpenStreams);
         }
 
         [Fact]
@@ -173,11 +177,17 @@ namespace DriverLibrary.Tests
         }
 
         [Fact]
-        public void RefusedMacroWriteFailsAfterRetries()
+        public void RefusedMacroWriteAndReadFailAfterRetries()
         {
             Assert.True(lib.AllocateMacroDataSize(7, 10));
 
             Assert.False(lib.SetMacroData(7, 0, 20, new byte[20]));
+
+            // A read past the macro's end is refused: the caller's buffer keeps what it held.
+            byte[] data = { 0, 7, 0, 0, 0, 0, 20, 0xEE, 0xEE, 0xEE };
+            lib.GetMacroData(7, data, 20);
+            Assert.Equal(new byte[] { 0xEE, 0xEE, 0xEE }, data.Skip(7).ToArray());
+            Assert.Equal(XVIHIDLib.ErrorCode.UnknownError, lib.errorCode);
         }
 
         [Fact]

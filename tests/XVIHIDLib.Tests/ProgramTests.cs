@@ -50,6 +50,31 @@ namespace DriverLibrary.Tests
         }
 
         [Fact]
+        public void StartOpensARecognisedReceiverAndPrintsBothVersions()
+        {
+            // The program recognises a receiver by its product id in its own hex format.
+            string parent = @"USB\VID_2DC8&PID_" + 8310.ToString(Text(3232)) + @"\7";
+            string primary = @"HID\VID_2DC8&PID_2076&COL01\7&1";
+            string secondary = @"HID\VID_2DC8&PID_2076&COL02\7&2";
+            SimulatedHidDevice[] devices =
+            {
+                Simulator.Devices.Plug(primary, parent, 0x2DC8, 0x2076, Simulator.DevicePathOf(primary), Simulator.PrimaryDescriptor, new MouseFirmware()),
+                Simulator.Devices.Plug(secondary, parent, 0x2DC8, 0x2076, Simulator.DevicePathOf(secondary), Simulator.SecondaryDescriptor, null)
+            };
+            try
+            {
+                string output = Run(() => typeof(MouseConfigurator).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }), "\n");
+
+                Assert.Contains(Text(3484) + "1.2.3.4", output);
+                Assert.Contains(Text(3514) + "5.6.7.8", output);
+            }
+            finally
+            {
+                Array.ForEach(devices, Simulator.Devices.Unplug);
+            }
+        }
+
+        [Fact]
         public void HotPlugOfCcidCollectionIsReported()
         {
             const string parent = @"USB\VID_2DC8&PID_5001\9&77&0&3";
@@ -63,6 +88,9 @@ namespace DriverLibrary.Tests
             XVIHIDLib lib = new XVIHIDLib();
             lib.scbLogFn += message => { lock (log) log.Add(message); };
 
+            // A smart-card collection of another vendor whose parent id holds a listed vendor id.
+            const string foreign = @"HID\VID_1234&PID_2DC8&MI_00\CCID&2";
+            Simulator.Devices.Unplug(Simulator.Devices.Plug(foreign, @"USB\VID_1234&PID_2DC8\1", 0x1234, 0x2DC8, Simulator.DevicePathOf(foreign), Simulator.SecondaryDescriptor, null));
             SimulatedHidDevice device = Simulator.Devices.Plug(instance, parent, 0x2DC8, 0x5001, path, Simulator.SecondaryDescriptor, null);
             Simulator.Devices.Unplug(device);
             monitor.StopMonitor();

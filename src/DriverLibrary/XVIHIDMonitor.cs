@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Security.Policy;
 using System.Text.RegularExpressions;
 using HidSharp;
 using System.Runtime.CompilerServices;
-using HidSharp.Platform.Windows;
 
 namespace DriverLibrary
 {
@@ -54,51 +52,51 @@ namespace DriverLibrary
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void DeviceListChanged(object e, DeviceListChangedEventArgs o)
+        private void DeviceListChanged(object sender, DeviceListChangedEventArgs e)
         {
             // Snapshot taken on each change; set differences against the previous snapshot give
             // added paths (first loop) and removed paths (second loop).
-            Dictionary<string, HidDevice> lastDevice = HidSharp.DeviceList.Local.GetHidDevices().ToDictionary(d => d.DevicePath, d => d);
-            foreach (string key1 in lastDevice.Keys.Except(deviceList.Keys))
+            Dictionary<string, HidDevice> currentDevices = HidSharp.DeviceList.Local.GetHidDevices().ToDictionary(d => d.DevicePath, d => d);
+            foreach (string addedPath in currentDevices.Keys.Except(deviceList.Keys))
             {
-                HidDevice tmpDevice = lastDevice[key1];
+                HidDevice addedDevice = currentDevices[addedPath];
                 // Only smart-card (CCID) interfaces trigger a report; other HID collections on the
                 // same key are ignored.
-                if (!tmpDevice.DevicePath.ToUpperInvariant().Contains("CCID"))
+                if (!addedDevice.DevicePath.ToUpperInvariant().Contains("CCID"))
                     continue;
 
                 // Detect hot plug
                 localDeviceMap = GetLocalDeviceList();
-                string parentUSB = GetParentUSB2(tmpDevice);
+                string parentUSB = GetParentUSB2(addedDevice);
                 // An empty parent means the walk up the device tree failed; such devices are
                 // skipped, and so are those of a parent that groups no listed vendor's device.
                 List<string> paths;
                 if (!parentUSB.Equals("") && ParentUsbIsAllow(parentUSB) && localDeviceMap.TryGetValue(parentUSB, out paths))
                     this.notifyDev(parentUSB, "Changed", paths.ToArray());
             }
-            foreach (string key2 in deviceList.Keys.Except(lastDevice.Keys))
+            foreach (string removedPath in deviceList.Keys.Except(currentDevices.Keys))
             {
-                HidDevice connectedDevice = deviceList[key2];
-                if (connectedDevice.DevicePath.ToUpperInvariant().Contains("CCID"))
+                HidDevice removedDevice = deviceList[removedPath];
+                if (removedDevice.DevicePath.ToUpperInvariant().Contains("CCID"))
                 {
-                    string eventType = "";
+                    string parentUSB = "";
                     // A removed device can no longer be queried for its parent, so the parent is
                     // found by searching the grouped paths from the last rebuild.
                     foreach (KeyValuePair<string, List<string>> keyValuePair in this.localDeviceMap)
                     {
-                        if (keyValuePair.Value.Contains(connectedDevice.DevicePath))
+                        if (keyValuePair.Value.Contains(removedDevice.DevicePath))
                         {
-                            eventType = keyValuePair.Key;
+                            parentUSB = keyValuePair.Key;
                             break;
                         }
                     }
-                    if (eventType != "" && ParentUsbIsAllow(eventType))
-                        notifyDev(eventType, "New_CCID", localDeviceMap[eventType].ToArray());
+                    if (parentUSB != "" && ParentUsbIsAllow(parentUSB))
+                        notifyDev(parentUSB, "New_CCID", localDeviceMap[parentUSB].ToArray());
                 }
             }
             // Replacing the snapshot last keeps both set differences computed against the same
             // previous state.
-            deviceList = lastDevice;
+            deviceList = currentDevices;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

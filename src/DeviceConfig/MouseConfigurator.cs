@@ -24,7 +24,7 @@ namespace DeviceConfig
             RunDeviceTest(args);
         }
 
-        static void RunDeviceTest(object args)
+        static void RunDeviceTest(string[] args)
         {
             Console.WriteLine(LookupString(3080));
             // The handler is attached before StartMonitor, so notifications raised as soon as
@@ -32,10 +32,9 @@ namespace DeviceConfig
             deviceMonitor.scbDeviceNotifyFn += new XVIHIDMonitor.DeviceNotifyCallbackFn(OnDeviceNotify);
             deviceMonitor.StartMonitor();
 
-            int secondPrimaryId = 11720;
-            int firstPrimaryId = 8310;
-            int secondSecondaryId = 11720;
-            int firstSecondaryId = 8309;
+            int vendorId = 11720;
+            int primaryProductId = 8310;
+            int secondaryProductId = 8309;
 
             Dictionary<string, List<string>> devices = deviceMonitor.GetLocalDeviceList();
             Console.WriteLine(LookupString(3092));
@@ -67,14 +66,14 @@ namespace DeviceConfig
                     // The primary ids are tested before the secondary ones for each device.
                     // Whichever device comes first in enumeration and matches either pair is the
                     // one opened, and the loop stops there.
-                    if (key.Contains(firstPrimaryId.ToString(hexFormat)) || key.Contains(secondPrimaryId.ToString(hexFormat)))
+                    if (key.Contains(primaryProductId.ToString(hexFormat)) || key.Contains(vendorId.ToString(hexFormat)))
                     {
                         Console.WriteLine(LookupString(3240));
                         opened = hidLib.OpenDevice(device.Key);
                         break;
                     }
 
-                    if (key.Contains(firstSecondaryId.ToString(hexFormat)) || key.Contains(secondSecondaryId.ToString(hexFormat)))
+                    if (key.Contains(secondaryProductId.ToString(hexFormat)) || key.Contains(vendorId.ToString(hexFormat)))
                     {
                         Console.WriteLine(LookupString(3254));
                         opened = hidLib.OpenDevice(device.Key);
@@ -123,18 +122,13 @@ namespace DeviceConfig
             hidLib.CloseDevice();
         }
 
-        /// <summary>
-        /// The arguments arrive as object and are cast directly. Passing anything but strings for e
-        /// and o, or a string array for s, throws InvalidCastException.
-        /// </summary>
-        public static void OnDeviceNotify(object e, object o, object s)
+        public static void OnDeviceNotify(string parentUSB, string eventType, string[] hidDeviceList)
         {
             Console.WriteLine(string.Format(LookupString(3932), notifyCount));
-            Console.WriteLine(string.Concat(LookupString(792), (string)o, LookupString(4034), (string)e));
-            string[] paths = (string[])s;
-            for (int i = 0; i < paths.Length; i++)
+            Console.WriteLine(string.Concat(LookupString(792), eventType, LookupString(4034), parentUSB));
+            for (int i = 0; i < hidDeviceList.Length; i++)
             {
-                Console.WriteLine(LookupString(3218) + paths[i]);
+                Console.WriteLine(LookupString(3218) + hidDeviceList[i]);
             }
 
             // The counter is printed twice with the same value, marking the start and end of one
@@ -143,37 +137,35 @@ namespace DeviceConfig
             notifyCount++;
         }
 
-        public static void OnLogMessage(object e)
+        public static void OnLogMessage(string message)
         {
-            Console.WriteLine(LookupString(4042) + (string)e);
+            Console.WriteLine(LookupString(4042) + message);
         }
 
         /// <summary>
         /// Maps an action name to a function id, and fills data and size with the parameter bytes
         /// for it. The caller's buffer must hold at least 5 bytes, the largest payload written
-        /// here. A non-string action throws InvalidCastException, and only exact, case-sensitive
-        /// matches count.
+        /// here. Only exact, case-sensitive matches count.
         /// </summary>
-        public static byte EncodeButtonAction(object action, ref byte[] data, ref byte size)
+        public static byte EncodeButtonAction(string name, ref byte[] data, ref byte size)
         {
-            string name = (string)action;
             byte functionId;
             if (name == LookupString(4056))
             {
                 // This action carries no payload, so size 0 tells the caller to send no data
                 // bytes.
-                functionId = 0;
+                functionId = (byte)FunctionID.OFF;
                 size = 0;
             }
             else if (name == LookupString(4108))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 0;
+                data[0] = (byte)ButtonID.Unassigned;
             }
             else if (name == LookupString(4132))
             {
-                functionId = 2;
+                functionId = (byte)FunctionID.X_Click;
                 size = 5;
                 data[0] = 1;
                 data[1] = 1;
@@ -183,87 +175,87 @@ namespace DeviceConfig
             }
             else if (name == LookupString(4194))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 1;
+                data[0] = (byte)ButtonID.LeftButton;
             }
             else if (name == LookupString(4252))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 2;
+                data[0] = (byte)ButtonID.RightButton;
             }
             else if (name == LookupString(4312))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 3;
+                data[0] = (byte)ButtonID.MiddleButton;
             }
             else if (name == LookupString(4374))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 4;
+                data[0] = (byte)ButtonID.BackwardButton;
             }
             else if (name == LookupString(4428))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 5;
+                data[0] = (byte)ButtonID.ForwardButton;
             }
             else if (name == LookupString(4480))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 16;
+                data[0] = (byte)ButtonID.ScrollUp;
             }
             else if (name == LookupString(4534))
             {
-                functionId = 1;
+                functionId = (byte)FunctionID.ButtonCode;
                 size = 1;
-                data[0] = 17;
+                data[0] = (byte)ButtonID.ScrollDown;
             }
             else if (name == LookupString(4592))
             {
-                functionId = 8;
+                functionId = (byte)FunctionID.Profile;
                 size = 1;
-                data[0] = 3;
+                data[0] = (byte)Profile.ProfileLoopUp;
             }
             else if (name == LookupString(4644))
             {
-                functionId = 13;
+                functionId = (byte)FunctionID.ReportRate;
                 size = 1;
-                data[0] = 3;
+                data[0] = (byte)PollingRate.LoopUp;
             }
             else if (name == LookupString(4704))
             {
-                functionId = 14;
+                functionId = (byte)FunctionID.LOD;
                 size = 1;
-                data[0] = 3;
+                data[0] = (byte)LOD.LoopUp;
             }
             else if (name == LookupString(4748))
             {
-                functionId = 7;
+                functionId = (byte)FunctionID.DPI;
                 size = 1;
-                data[0] = 6;
+                data[0] = (byte)DPI.DPIStageCycleUp;
             }
             else if (name == LookupString(4800))
             {
-                functionId = 7;
+                functionId = (byte)FunctionID.DPI;
                 size = 1;
-                data[0] = 2;
+                data[0] = (byte)DPI.DPIStageDown;
             }
             else if (name == LookupString(4860))
             {
-                functionId = 7;
+                functionId = (byte)FunctionID.DPI;
                 size = 1;
-                data[0] = 1;
+                data[0] = (byte)DPI.DPIStageUp;
             }
             else if (name == LookupString(4916))
             {
-                functionId = 7;
+                functionId = (byte)FunctionID.DPI;
                 size = 5;
-                data[0] = 5;
+                data[0] = (byte)DPI.DPIStageLock;
                 // BitConverter follows machine byte order, so on a little-endian host index 1 is
                 // the high byte; this writes the value high byte first, twice. With DefaultDpi 800
                 // (0x0320), data[1..4] becomes 0x03, 0x20, 0x03, 0x20.
@@ -275,154 +267,154 @@ namespace DeviceConfig
             }
             else if (name == LookupString(4968))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 1;
                 data[1] = 131;
             }
             else if (name == LookupString(5038))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 205;
             }
             else if (name == LookupString(5094))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 181;
             }
             else if (name == LookupString(5140))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 182;
             }
             else if (name == LookupString(5194))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 233;
             }
             else if (name == LookupString(5248))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 234;
             }
             else if (name == LookupString(5306))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 226;
             }
             else if (name == LookupString(5352))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 183;
             }
             else if (name == LookupString(5398))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 1;
                 data[1] = 146;
             }
             else if (name == LookupString(5456))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 1;
                 data[1] = 148;
             }
             else if (name == LookupString(5502))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 2;
                 data[1] = 35;
             }
             else if (name == LookupString(5548))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 2;
                 data[1] = 39;
             }
             else if (name == LookupString(5600))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 1;
                 data[1] = 138;
             }
             else if (name == LookupString(5648))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 1;
                 data[1] = 150;
             }
             else if (name == LookupString(5702))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 111;
             }
             else if (name == LookupString(5760))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 0;
                 data[1] = 112;
             }
             else if (name == LookupString(5822))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 1;
                 data[1] = 163;
             }
             else if (name == LookupString(5880))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 2;
                 data[1] = 27;
             }
             else if (name == LookupString(5926))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 2;
                 data[1] = 28;
             }
             else if (name == LookupString(5970))
             {
-                functionId = 5;
+                functionId = (byte)FunctionID.ConsumerKeys;
                 size = 2;
                 data[0] = 2;
                 data[1] = 29;
             }
             else if (name == LookupString(6018))
             {
-                functionId = 4;
+                functionId = (byte)FunctionID.KeyboardCode;
                 size = 2;
                 data[0] = DefaultState;
                 data[1] = DefaultSubState;
             }
             else if (name == LookupString(6080))
             {
-                functionId = 16;
+                functionId = (byte)FunctionID.MacroI;
                 size = 3;
                 // PayloadLength is written high byte first into data[0..1]. For example, 300
                 // (0x012C) gives data[0]=0x01 and data[1]=0x2C. The third byte is always 1 in this
@@ -434,7 +426,7 @@ namespace DeviceConfig
             }
             else if (name == LookupString(6094))
             {
-                functionId = 16;
+                functionId = (byte)FunctionID.MacroI;
                 size = 3;
                 // This has the same length layout as the branch above, but the third byte comes
                 // from DefaultMode instead of a fixed 1.
@@ -445,7 +437,7 @@ namespace DeviceConfig
             }
             else if (name == LookupString(6110))
             {
-                functionId = 17;
+                functionId = (byte)FunctionID.MacroII;
                 size = 2;
                 // A two-byte payload holds only the high-then-low length; no mode byte follows.
                 byte[] lengthBytes = BitConverter.GetBytes(PayloadLength);
@@ -454,7 +446,7 @@ namespace DeviceConfig
             }
             else if (name == LookupString(6126))
             {
-                functionId = 18;
+                functionId = (byte)FunctionID.MacroIII;
                 size = 2;
                 byte[] lengthBytes = BitConverter.GetBytes(PayloadLength);
                 data[0] = lengthBytes[1];
@@ -476,9 +468,8 @@ namespace DeviceConfig
         /// match in this order wins; a name containing two of the tokens gets the earlier id.
         /// Anything unmatched returns 0, and a null name throws.
         /// </summary>
-        public static byte MapStringToCode(object e)
+        public static byte MapStringToCode(string name)
         {
-            string name = (string)e;
             if (name.Contains(LookupString(2204)))
             {
                 return 1;
@@ -516,7 +507,7 @@ namespace DeviceConfig
         /// Queries the device for the action bound to a button, then turns the reply into display
         /// text. The action argument only selects the function id and payload sent with the query.
         /// </summary>
-        public static string DescribeButtonFunction(byte profileId, object buttonName, object action)
+        public static string DescribeButtonFunction(byte profileId, string buttonName, string action)
         {
             // The buffer is far larger than any payload EncodeButtonAction writes, so its fixed
             // indexes never overrun. Unwritten bytes stay zero.

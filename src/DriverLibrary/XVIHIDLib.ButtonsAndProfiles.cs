@@ -20,7 +20,7 @@ namespace DriverLibrary
 
             // Only the read request sets [3]. The write request in SetButton leaves it at zero.
             ReportBuf[3] = 2;
-            ReportBuf[9] = (byte)0;
+            ReportBuf[9] = 0;
             ReportBuf[10] = functionID;
             ReportBuf[11] = dataPSize;
             for (idx = 0; idx < dataPSize; idx++)
@@ -58,7 +58,7 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[9] = (byte)0;
+            ReportBuf[9] = 0;
             ReportBuf[10] = functionID;
             ReportBuf[11] = dataPSize;
             for (idx = 0; idx < dataPSize; idx++)
@@ -100,9 +100,9 @@ namespace DriverLibrary
             RecvBuf = new byte[nCmdLength];
             InfoBuffer = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)10;
-            ReportBuf[5] = (byte)1;
-            ReportBuf[6] = (byte)129;
+            ReportBuf[4] = 10;
+            ReportBuf[5] = 1;
+            ReportBuf[6] = 129;
             ReportBuf[7] = profileID;
             // The stage index goes in [8], so the length byte of 10 covers more argument bytes
             // than this request fills.
@@ -120,9 +120,9 @@ namespace DriverLibrary
             // Active stage request
             Array.Clear(ReportBuf, 0, nCmdLength);
             Array.Clear(RecvBuf, 0, nCmdLength);
-            ReportBuf[4] = (byte)2;
-            ReportBuf[5] = (byte)1;
-            ReportBuf[6] = (byte)130;
+            ReportBuf[4] = 2;
+            ReportBuf[5] = 1;
+            ReportBuf[6] = 130;
             ReportBuf[7] = profileID;
 
             SetReport(ReportBuf, nCmdLength);
@@ -146,9 +146,9 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)2;
-            ReportBuf[5] = (byte)1;
-            ReportBuf[6] = (byte)136;
+            ReportBuf[4] = 2;
+            ReportBuf[5] = 1;
+            ReportBuf[6] = 136;
             ReportBuf[7] = profileID;
 
             SetReport(ReportBuf, nCmdLength);
@@ -171,9 +171,9 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)2;
-            ReportBuf[5] = (byte)1;
-            ReportBuf[6] = (byte)8;
+            ReportBuf[4] = 2;
+            ReportBuf[5] = 1;
+            ReportBuf[6] = 8;
             ReportBuf[7] = profileID;
             ReportBuf[8] = lod;
 
@@ -197,10 +197,10 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)2;
+            ReportBuf[4] = 2;
             // Unlike GetLOD, this request leaves [5] at zero, and only [5] separates it from the
             // lift-off request that uses the same code 136.
-            ReportBuf[6] = (byte)136;
+            ReportBuf[6] = 136;
             ReportBuf[7] = profileID;
 
             SetReport(ReportBuf, nCmdLength);
@@ -221,9 +221,9 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)2;
+            ReportBuf[4] = 2;
             // Also code 8 like SetLOD. Only the cleared byte [5] tells the two requests apart.
-            ReportBuf[6] = (byte)8;
+            ReportBuf[6] = 8;
             ReportBuf[7] = profileID;
             ReportBuf[8] = debounceTime;
 
@@ -243,8 +243,8 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)3;
-            ReportBuf[6] = (byte)135;
+            ReportBuf[4] = 3;
+            ReportBuf[6] = 135;
             ReportBuf[7] = profileID;
 
             SetReport(ReportBuf, nCmdLength);
@@ -272,8 +272,8 @@ namespace DriverLibrary
             // GetSleepTime reads.
             sleepByte = BitConverter.GetBytes(sleepTime);
 
-            ReportBuf[4] = (byte)3;
-            ReportBuf[6] = (byte)7;
+            ReportBuf[4] = 3;
+            ReportBuf[6] = 7;
             ReportBuf[7] = profileID;
             ReportBuf[8] = sleepByte[1];
             ReportBuf[9] = sleepByte[0];
@@ -295,8 +295,8 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)1;
-            ReportBuf[6] = (byte)133;
+            ReportBuf[4] = 1;
+            ReportBuf[6] = 133;
 
             SetReport(ReportBuf, nCmdLength);
             SpinWait.SpinUntil(() => false, nDelaymsBetweenSetGet);
@@ -317,8 +317,8 @@ namespace DriverLibrary
 
             ReportBuf = new byte[nCmdLength];
 
-            ReportBuf[4] = (byte)1;
-            ReportBuf[6] = (byte)5;
+            ReportBuf[4] = 1;
+            ReportBuf[6] = 5;
             ReportBuf[7] = profileID;
 
             SetReport(ReportBuf, nCmdLength);

@@ -137,7 +137,7 @@ namespace DriverLibrary
             temp[4] = (byte)(3 + data.Length);
 
             temp[5] = 4;
-            temp[6] = (133); //set name
+            temp[6] = 133; //set name
 
             // BitConverter uses machine byte order, which is little-endian on the usual targets,
             // so temp[7] holds the low byte.
@@ -170,7 +170,7 @@ namespace DriverLibrary
             temp[4] = 3;
 
             temp[5] = 4;
-            temp[6] = (134); //get name
+            temp[6] = 134; //get name
 
             MacroName = BitConverter.GetBytes(macroID);
             temp[7] = MacroName[0];
@@ -200,7 +200,7 @@ namespace DriverLibrary
             temp = new byte[nCmdLength];
             temp[4] = 2;
 
-            temp[7] = (192);
+            temp[7] = 192;
             temp[8] = 1;
 
             // Sent without reading a reply, so true does not confirm that the device applied the
@@ -216,7 +216,7 @@ namespace DriverLibrary
             temp = new byte[nCmdLength];
             temp[4] = 1;
 
-            temp[6] = (13); //command type: default
+            temp[6] = 13; //command type: default
             temp[7] = profileID;
            
             SetReport(temp, nCmdLength);

@@ -17,11 +17,11 @@ namespace DriverLibrary
             setReport = new byte[nCmdLength];
             OutputReport = new byte[nCmdLength];
 
-            setReport[4] = (Byte)(3);  // Size
-            setReport[5] = (Byte)0x01;  // ACK
-            setReport[6] = (Byte)0x18;  // Report ID
-            setReport[7] = (Byte)profileID;  // Profile ID
-            setReport[8] = (Byte)sensorWorkState;  // Data
+            setReport[4] = 3;  // Size
+            setReport[5] = 0x01;  // ACK
+            setReport[6] = 0x18;  // Report ID
+            setReport[7] = profileID;  // Profile ID
+            setReport[8] = sensorWorkState;  // Data
 
             SetReport(setReport, nCmdLength);
 
@@ -42,12 +42,12 @@ namespace DriverLibrary
             setReport = new byte[nCmdLength];
 
 
-            setReport[4] = (Byte)(3);  // Size
-            setReport[5] = (Byte)0x01; // ACK
+            setReport[4] = 3;  // Size
+            setReport[5] = 0x01; // ACK
             // The read ID is the write ID 0x18 with bit 7 set, like 0x80 for polling and 0x81 for
             // macro size.
-            setReport[6] = (Byte)0x98; // Report ID
-            setReport[7] = (Byte)profileID; // Profile ID
+            setReport[6] = 0x98; // Report ID
+            setReport[7] = profileID; // Profile ID
 
             SetReport(setReport, nCmdLength);
 
@@ -77,12 +77,12 @@ namespace DriverLibrary
             setReport = new byte[nCmdLength];
             OutputReport = new byte[nCmdLength];
 
-            setReport[4] = (Byte)(0x2);  // Size
-            setReport[5] = (Byte)0x01;  // ACK
-            setReport[6] = (Byte)0x00;  // Report ID
+            setReport[4] = 0x2;  // Size
+            setReport[5] = 0x01;  // ACK
+            setReport[6] = 0x00;  // Report ID
 
-            setReport[7] = (Byte)profileID;  // Profile ID
-            setReport[8] = (Byte)pollingRate;  // Data
+            setReport[7] = profileID;  // Profile ID
+            setReport[8] = pollingRate;  // Data
 
             SetReport(setReport, nCmdLength);
 
@@ -104,10 +104,10 @@ namespace DriverLibrary
             setReport = new byte[nCmdLength];
 
 
-            setReport[4] = (Byte)(0x2);  // Size
-            setReport[5] = (Byte)0x01;  // ACK
-            setReport[6] = (Byte)(0x80);  // Report ID
-            setReport[7] = (Byte)profileID;  // Profile ID
+            setReport[4] = 0x2;  // Size
+            setReport[5] = 0x01;  // ACK
+            setReport[6] = 0x80;  // Report ID
+            setReport[7] = profileID;  // Profile ID
 
             SetReport(setReport, nCmdLength);
             SpinWait.SpinUntil(() => (IsSend == false), nDelaymsBetweenSetGet);
@@ -136,15 +136,15 @@ namespace DriverLibrary
 
             // Macro commands put 0x02 in byte 3 and 0x04 in byte 5, where sensor and polling
             // commands leave byte 3 zero and use 0x01.
-            setReport[3] = (Byte)0x02;
-            setReport[4] = (Byte)6;  // Size
-            setReport[5] = (Byte)0x04;  // ACK
-            setReport[6] =   (Byte)0x1;  // Report ID
+            setReport[3] = 0x02;
+            setReport[4] = 6;  // Size
+            setReport[5] = 0x04;  // ACK
+            setReport[6] = 0x1;  // Report ID
 
             arrayMacroID = BitConverter.GetBytes(macroID);
             // The macro ID goes high byte first, e.g. 0x0102 becomes 01 02 in bytes 7..8.
-            setReport[7] = (Byte)arrayMacroID[1];  // Macro ID
-            setReport[8] = (Byte)arrayMacroID[0];  // Macro ID
+            setReport[7] = arrayMacroID[1];  // Macro ID
+            setReport[8] = arrayMacroID[0];  // Macro ID
 
 
             // BitConverter gives little-endian bytes on x86, so the reversal sends the size
@@ -152,7 +152,7 @@ namespace DriverLibrary
             arrayMacroAllDataSize = BitConverter.GetBytes(macroAllDataSize).Reverse().ToArray();
             for (j = 0; j < arrayMacroAllDataSize.Length; j++)
             {
-                setReport[9 + j] = (Byte)(arrayMacroAllDataSize[j]);  // Macro data size
+                setReport[9 + j] = arrayMacroAllDataSize[j];  // Macro data size
             }
 
             SetReport(setReport, nCmdLength);
@@ -186,29 +186,29 @@ namespace DriverLibrary
             setReport = new byte[nCmdLength];
             OutputReport = new byte[nCmdLength];
 
-            setReport[3] = (Byte)0x02;
-            setReport[5] = (Byte)0x04;  // ACK
-            setReport[6] = (Byte)0x3;  // Report ID
+            setReport[3] = 0x02;
+            setReport[5] = 0x04;  // ACK
+            setReport[6] = 0x3;  // Report ID
 
             //  ushort macroID
             arrayMacroID = BitConverter.GetBytes(macroID);
-            setReport[7] = (Byte)arrayMacroID[1];
-            setReport[8] = (Byte)arrayMacroID[0];
+            setReport[7] = arrayMacroID[1];
+            setReport[8] = arrayMacroID[0];
 
             // UInt32 macroDataOffsetAddress
             arrayMacroDataOffsetAddress = BitConverter.GetBytes(macroDataOffsetAddress).Reverse().ToArray();
             for (j = 0; j < arrayMacroDataOffsetAddress.Length; j++)
             {
-                setReport[9 + j] = (Byte)(arrayMacroDataOffsetAddress[j]);
+                setReport[9 + j] = arrayMacroDataOffsetAddress[j];
             }
 
-            setReport[13] = (Byte)(size);  // Size
+            setReport[13] = size;  // Size
 
             // Payload starts at byte 14, so macroDataOffset must fit in nCmdLength - 14 bytes or
             // the copy throws IndexOutOfRangeException.
             for (k = 0; k < macroDataOffset.Length; k++)
             {
-                setReport[14 + k] = (Byte)(macroDataOffset[k]);  // Macro data
+                setReport[14 + k] = macroDataOffset[k];  // Macro data
             }
 
             // The size byte is 7 header bytes plus the payload length, e.g. size 20 gives 27; it
@@ -285,14 +285,14 @@ namespace DriverLibrary
             setReport = new byte[nCmdLength];
             OutputReport = new byte[nCmdLength];
 
-            setReport[3] = (Byte)0x02;
-            setReport[4] = (Byte)6;  // Size
-            setReport[5] = (Byte)0x04;  // ACK
-            setReport[6] = (Byte)0x81;  // Report ID
+            setReport[3] = 0x02;
+            setReport[4] = 6;  // Size
+            setReport[5] = 0x04;  // ACK
+            setReport[6] = 0x81;  // Report ID
 
             arrayMacroID = BitConverter.GetBytes(macroID);
-            setReport[7] = (Byte)arrayMacroID[1];  // Macro ID
-            setReport[8] = (Byte)arrayMacroID[0];  // Macro ID
+            setReport[7] = arrayMacroID[1];  // Macro ID
+            setReport[8] = arrayMacroID[0];  // Macro ID
 
 
             SetReport(setReport, nCmdLength);

@@ -225,7 +225,7 @@ namespace DriverLibrary
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         ;
                     }
@@ -302,7 +302,7 @@ namespace DriverLibrary
                     hidStream.SetFeature(cmdBuf);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (hidStream != null)
                 {
@@ -335,7 +335,7 @@ namespace DriverLibrary
                     return false;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (hidStream != null)
                 {
@@ -369,7 +369,7 @@ namespace DriverLibrary
                     hidStream.SetFeature(cmdBuf);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (hidStream != null)
                 {
@@ -398,7 +398,7 @@ namespace DriverLibrary
                     hidStream.GetFeature(cmdBuf);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (hidStream != null)
                 {
@@ -428,12 +428,9 @@ namespace DriverLibrary
 
             SetReport(cmd, nCmdLength);
 
-            {
-                // The wait ends when the predicate becomes true or after nDelaymsBetweenSetGet ms
-                // (30 by default), whichever comes first.
-                Func<bool> SetDelayTest = () => (!ShutdownEventRaised);
-                SpinWait.SpinUntil(SetDelayTest, nDelaymsBetweenSetGet);
-            }
+            // The wait ends when the predicate becomes true or after nDelaymsBetweenSetGet ms
+            // (30 by default), whichever comes first.
+            SpinWait.SpinUntil(() => !ShutdownEventRaised, nDelaymsBetweenSetGet);
 
             rcv = new byte[nCmdLength];
 
@@ -458,10 +455,7 @@ namespace DriverLibrary
 
             SetReportWithDeviceID(cmd, nCmdLength);
 
-            {
-                Func<bool> SetDelayTest = () => (!ShutdownEventRaised);
-                SpinWait.SpinUntil(SetDelayTest, nDelaymsBetweenSetGet);
-            }
+            SpinWait.SpinUntil(() => !ShutdownEventRaised, nDelaymsBetweenSetGet);
 
             rcv = new byte[nCmdLength];
 
@@ -481,10 +475,7 @@ namespace DriverLibrary
 
             SetReport(cmdSet, nCmdLength);
 
-            {
-                Func<bool> SetDelayTest = () => (!ShutdownEventRaised);
-                SpinWait.SpinUntil(SetDelayTest, nDelaymsBetweenSetGet);
-            }
+            SpinWait.SpinUntil(() => !ShutdownEventRaised, nDelaymsBetweenSetGet);
 
             cmdGet = new byte[nCmdLength];
             GetReport(ref cmdGet, nCmdLength);

@@ -61,9 +61,9 @@ namespace Utils
                 {
                     // The first matching row wins, so if a display text appeared twice only its
                     // earlier row would be used.
-                    if (sTarget == (string)LookupString(DisplayToKeyValueIndices[i, 0]))
+                    if (sTarget == LookupString(DisplayToKeyValueIndices[i, 0]))
                     {
-                        str = (string)LookupString(DisplayToKeyValueIndices[i, 1]);
+                        str = LookupString(DisplayToKeyValueIndices[i, 1]);
                         // Once a row matches, the search stops; text found in no row leaves str
                         // holding the input unchanged.
                         break;
@@ -82,7 +82,7 @@ namespace Utils
                     result = "";
                     break;
                 case 1:
-                    result = (string)LookupString(884);
+                    result = LookupString(884);
                     break;
                 default:
                     // Single bit values map to one label each: 1, 2, 4, 8, 16, 32, 64 and 128 have
@@ -90,7 +90,7 @@ namespace Utils
                     switch (key)
                     {
                         case 8:
-                            result = (string)LookupString(1552);
+                            result = LookupString(1552);
                             break;
                         // Any value other than 2 and 4 that reaches here keeps the empty result,
                         // so a byte with several bits set, such as 3, yields no label.
@@ -99,25 +99,25 @@ namespace Utils
                             {
                                 if (key == 4)
                                 {
-                                    result = (string)LookupString(898);
+                                    result = LookupString(898);
                                 }
                             }
                             else
                             {
-                                result = (string)LookupString(834);
+                                result = LookupString(834);
                             }
                             break;
                         case 16:
-                            result = (string)LookupString(922);
+                            result = LookupString(922);
                             break;
                         case 32:
-                            result = (string)LookupString(868);
+                            result = LookupString(868);
                             break;
                         case 64:
-                            result = (string)LookupString(910);
+                            result = LookupString(910);
                             break;
                         case 128:
-                            result = (string)LookupString(1564);
+                            result = LookupString(1564);
                             break;
                     }
                     break;

@@ -31,7 +31,7 @@ namespace Utils
                         // applies.
                         if (StringEquals(sTarget, LookupString(1346)))
                         {
-                            ret = (string)LookupString(792);
+                            ret = LookupString(792);
                         }
                         break;
                     }
@@ -39,7 +39,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1294)))
                         {
-                            ret = (string)LookupString(956);
+                            ret = LookupString(956);
                         }    
                         break;
                     }
@@ -47,7 +47,7 @@ namespace Utils
                     { 
                         if (StringEquals(sTarget, LookupString(1514)))
                         {
-                            ret = (string)LookupString(1152);
+                            ret = LookupString(1152);
                         }
                         break;
                     }
@@ -55,21 +55,21 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1402)))
                         {
-                            ret = (string)LookupString(804);
+                            ret = LookupString(804);
                         }
                         break;
                     }
                 case 1325978107:
                     {
                         if (StringEquals(sTarget, LookupString(1476)))
-                            ret = (string)LookupString(856);
+                            ret = LookupString(856);
                         break;
                     }
                 case 1633277733:
                     {
                         if (StringEquals(sTarget, LookupString(1320)))
                         {
-                            ret = (string)LookupString(970);
+                            ret = LookupString(970);
                         }
                         break;
                     }
@@ -77,7 +77,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1272)))
                         {
-                            ret = (string)LookupString(1546);
+                            ret = LookupString(1546);
                         }
                         break;
                     }
@@ -85,7 +85,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1254)))
                         {
-                            ret = (string)LookupString(786);
+                            ret = LookupString(786);
                         }
                         break;
                     }
@@ -93,7 +93,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1494)))
                         {
-                            ret = (string)LookupString(862);
+                            ret = LookupString(862);
                         }
                         break;
                     }
@@ -101,7 +101,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1536)))
                         {
-                            ret = (string)LookupString(936);
+                            ret = LookupString(936);
                         }
                         break;
                     }
@@ -109,7 +109,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1374)))
                         {
-                            ret = (string)LookupString(798);
+                            ret = LookupString(798);
                         }
                         break;
                     }
@@ -117,7 +117,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1422)))
                         {
-                            ret = (string)LookupString(822);
+                            ret = LookupString(822);
                         }
                         break;
                     }
@@ -125,7 +125,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1438)))
                         {
-                            ret = (string)LookupString(828);
+                            ret = LookupString(828);
                         }
                         break;
                     }
@@ -133,7 +133,7 @@ namespace Utils
                     {
                         if (StringEquals(sTarget, LookupString(1460)))
                         {
-                            ret = (string)LookupString(850);
+                            ret = LookupString(850);
                         }
                         break;
                     }

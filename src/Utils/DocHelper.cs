@@ -16,7 +16,7 @@ namespace Utils
         {
             string path = Assembly.GetExecutingAssembly().Location;
             // The documentation file must sit beside the assembly with the same base name, e.g.
-            // Updater.dll and Updater.xml.
+            // XVIHIDLib.dll and XVIHIDLib.xml.
             string xmlPath = Path.ChangeExtension(path, ".xml");
             if (!File.Exists(xmlPath))
             {
